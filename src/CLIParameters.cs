@@ -1,5 +1,4 @@
 using CommandLine;
-using CommandLine.Text;
 using System.Collections.Generic;
 using System.IO;
 
@@ -7,8 +6,8 @@ namespace FilmConverter
 {
     public class CLIParameters : IParameterSource
     {
-        [OptionArray('i', "input", Required = true, HelpText = "One or more paths separated by spaces. Each path can either be for an ISO file, or a folder containing ISO files.")]
-        public string[] ImagePaths { get; set; }
+        [Option('i', "input", Required = true, HelpText = "One or more paths separated by spaces. Each path can either be for an ISO file, or a folder containing ISO files.")]
+        public IEnumerable<string> ImagePaths { get; set; }
 
         /// <summary>
         /// Expands folder arguments to the .iso files directly inside them, not subfolders; other
@@ -37,38 +36,25 @@ namespace FilmConverter
             }
         }
 
-        [Option('s', "scratch", DefaultValue="C:\\Scratch", HelpText="Path to use as scratch folder for large temporary files.")]
+        [Option('s', "scratch", Default="C:\\Scratch", HelpText="Path to use as scratch folder for large temporary files.")]
         public string ScratchPath { get; set; }
 
         /// <summary>
         /// Passed as --minlength to the ripper and --min-duration to the transcoder.
         /// </summary>
-        [Option('m', "minLength", DefaultValue=5, HelpText="The minimum length of titles in seconds. Titles below this length will be ignored.")]
+        [Option('m', "minLength", Default=5, HelpText="The minimum length of titles in seconds. Titles below this length will be ignored.")]
         public int MinimumLength { get; set; }
 
         [Option('o', "output", Required=true, HelpText="The directory to output final files to. Subfolders will be created for each disc.")]
         public string TargetDirectory { get; set; }
 
-        [Option('f', "format", DefaultValue="mkv", HelpText="The container format to output to. Supports any values that Handbrake supports (at time of writing: mkv/mp4).")]
+        [Option('f', "format", Default="mkv", HelpText="The container format to output to. Supports any values that Handbrake supports (at time of writing: mkv/mp4).")]
         public string OutputFormat { get; set; }
 
-        [Option('e', "encoder", DefaultValue="x264", HelpText="The video codec to use. Supports any values that Handbrake supports (at time of writing: x264/ffmpeg4/ffmpeg2/theora).")]
+        [Option('e', "encoder", Default="x264", HelpText="The video codec to use. Supports any values that Handbrake supports (at time of writing: x264/ffmpeg4/ffmpeg2/theora).")]
         public string OutputEncoder { get; set; }
 
-        [Option('q', "quality", DefaultValue = 20, HelpText="Video quality. See https://trac.handbrake.fr/wiki/ConstantQuality")]
+        [Option('q', "quality", Default = 20, HelpText="Video quality. See https://trac.handbrake.fr/wiki/ConstantQuality")]
         public int OutputQuality { get; set; }
-
-        /// <summary>
-        /// Filled in by the parser so GetUsage can list parsing errors.
-        /// </summary>
-        [ParserState]
-        public IParserState LastParserState { get; set; }
-
-        [HelpOption]
-        public string GetUsage()
-        {
-            return HelpText.AutoBuild(this,
-                (HelpText current) => HelpText.DefaultParsingErrorsHandler(this, current));
-        }
     }
 }

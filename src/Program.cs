@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CommandLine;
 using FilmConverter.Ripping;
 
 namespace FilmConverter
@@ -11,12 +12,11 @@ namespace FilmConverter
     {
       try
       {
-        var parameters = new CLIParameters();
-        if (CommandLine.Parser.Default.ParseArguments(args, parameters))
+        CommandLine.Parser.Default.ParseArguments<CLIParameters>(args).WithParsed(parameters =>
         {
           var prog = new Program(parameters);
           prog.Run();
-        }
+        });
       }
       catch (Exception ex)
       {
