@@ -41,9 +41,7 @@ namespace FilmConverter
     static ProcessStartInfo makeInfo(string path, string arguments, bool withOutput)
     {
       var processInfo = new ProcessStartInfo(path);
-      // The arguments pass through string.Format, so literal braces in them must be doubled or
-      // formatting throws.
-      processInfo.Arguments = string.Format(arguments);
+      processInfo.Arguments = arguments;
 
       if (withOutput)
       {

@@ -127,10 +127,10 @@ namespace FilmConverter.Ripping
             var simplifiedIndex = Index.ToString("D2");
 
             // Usually we get this output name
-            yield return String.Format(@"{0}\{1}_t{2}.mkv", folder, simplifiedName, simplifiedIndex);
+            yield return Path.Combine(folder, String.Format("{0}_t{1}.mkv", simplifiedName, simplifiedIndex));
 
             // Attempt to be smart and recognise unusually-named titles
-            yield return String.Format(@"{0}\title{1}.mkv", folder, simplifiedIndex);
+            yield return Path.Combine(folder, String.Format("title{0}.mkv", simplifiedIndex));
         }
 
         private string getTargetPath()
