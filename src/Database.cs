@@ -52,7 +52,8 @@ namespace FilmConverter
         private void write(Dictionary<string, HashSet<string>> data)
         {
             // FileMode.Create truncates, so the file always holds exactly the in-memory
-            // dictionary.
+            // dictionary. The output folder may not exist yet if no title was encoded.
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             using (var writer = new StreamWriter(new FileStream(path, FileMode.Create)))
             {
                 foreach (var pair in data)

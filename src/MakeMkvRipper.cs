@@ -43,8 +43,10 @@ namespace FilmConverter
 
         public void Cleanup(IDiscImage iso)
         {
-            // Removes the disc's whole scratch folder, including finished rips.
-            Directory.Delete(scratchDir(iso), true);
+            // Removes the disc's whole scratch folder, including finished rips; a disc with no
+            // ripped title never made one.
+            if (Directory.Exists(scratchDir(iso)))
+                Directory.Delete(scratchDir(iso), true);
         }
 
         private string scratchDir(IDiscImage iso)

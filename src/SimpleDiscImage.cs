@@ -39,7 +39,7 @@ namespace FilmConverter
 
       // Only the first megabyte is hashed; a file shorter than that hashes its bytes followed by
       // zero padding.
-      using (var file = new FileStream(imagePath, FileMode.Open))
+      using (var file = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
         file.Read(bytes, 0, bytesToRead);
 
       using (var memStream = new MemoryStream(bytes))

@@ -28,11 +28,14 @@ namespace FilmConverter.Tests
             var registry = Path.Combine(folder, "registry");
             Assert.Equal(0, start(Path.Combine(stubs, "register"), "", registry).ExitCode);
             var content = Directory.CreateDirectory(Path.Combine(folder, "content")).FullName;
+            var shortContent = Directory.CreateDirectory(Path.Combine(folder, "short")).FullName;
             start("ffmpeg", string.Format("-nostdin -v error -f lavfi -i testsrc=size=64x48:rate=10:duration=7 -c:v mpeg2video "
-                + "-t 7 \"{0}/a.vob\" -t 2 \"{0}/b.vob\" -t 6 \"{0}/c.vob\"", content), registry);
+                + "-t 7 \"{0}/a.vob\" -t 2 \"{0}/b.vob\" -t 6 \"{0}/c.vob\" -t 2 \"{1}/a.vob\"", content, shortContent), registry);
             var images = Directory.CreateDirectory(Path.Combine(folder, "images")).FullName;
             var iso = Path.Combine(images, "disc {1}.iso");
             start("genisoimage", string.Format("-quiet -o \"{0}\" \"{1}\"", iso, content), registry);
+            // The smaller disc, done first, has no title long enough, so nothing is ripped or encoded for it.
+            start("genisoimage", string.Format("-quiet -o \"{0}\" \"{1}\"", Path.Combine(images, "short.iso"), shortContent), registry);
             var output = Path.Combine(folder, "out");
             var scratch = Path.Combine(folder, "scratch");
             var arguments = string.Format("-i \"{0}\" -o \"{1}\" -s \"{2}\" -m 5", images, output, scratch);
@@ -48,6 +51,7 @@ namespace FilmConverter.Tests
 
             var second = run(arguments, registry);
 
+            Assert.Contains("Skipping 'short'", second.Output);
             Assert.Contains("Skipping 'disc {1}'", second.Output);
             Assert.DoesNotContain("Encoding", second.Output);
         }

@@ -96,7 +96,7 @@ namespace FilmConverter.Ripping
                     // ignored, so only the one that exists is moved.
                     File.Move(source, realPath);
                 }
-                catch (Exception) { }
+                catch (FileNotFoundException) { }
             }
         }
 
