@@ -20,8 +20,8 @@ namespace FilmConverter
         {
             var path = AppPathHelper.GetAppPath("Handbrake.exe", "Handbrake (Open source video transcoder)");
 
-            var handbrakePath = Path.GetDirectoryName(path);
-            var cliPath = Path.Combine(handbrakePath, "HandBrakeCLI.exe");
+            var handbrakeFolder = Path.GetDirectoryName(path);
+            var cliPath = Path.Combine(handbrakeFolder, "HandBrakeCLI.exe");
 
             return cliPath;
         }

@@ -105,15 +105,15 @@ namespace FilmConverter.Ripping
             return Path.Combine(parameters.ScratchPath, iso.Name);
         }
 
-        private void getRawVideo(string targetFolder)
+        private void getRawVideo(string tmpFolder)
         {
-            var filenames = outputFilenames(targetFolder);
+            var filenames = outputFilenames(tmpFolder);
 
             // Both candidate names are watched because it is not known in advance which one the
             // ripper will use.
             using (new FileSizeProgressMonitor(filenames, Size))
             {
-                var args = String.Format("mkv iso:\"{0}\" {1} \"{2}\" --minlength={3}", iso.Path, Index, targetFolder, parameters.MinimumLength);
+                var args = String.Format("mkv iso:\"{0}\" {1} \"{2}\" --minlength={3}", iso.Path, Index, tmpFolder, parameters.MinimumLength);
                 ProcessHelper.Run(MakeMkvRipper.ExePath, args);
             }
         }
